@@ -8,7 +8,7 @@ namespace OptimeTable.Core.Passengers
 {
     public static class IEnumerableCopy
     {
-        public static IEnumerable<T> Copy<T>(IEnumerable<T> toCopy)
+        public static IEnumerable<T> Copy<T>(this IEnumerable<T> toCopy)
         {
             T[] array = new T[toCopy.Count()];
             int i = 0;

@@ -5,7 +5,6 @@ using System.Linq;
 using OptimeTable.Core.Topology;
 using OptimeTable.Core.Interface;
 using OptimeTable.Core.Passengers;
-using OptimeTable.Core.Library.Constant;
 
 namespace OptimeTable.Core.Library.Graph
 {
