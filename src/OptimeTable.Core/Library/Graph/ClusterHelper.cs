@@ -104,12 +104,13 @@ namespace OptimeTable.Core.Library.Graph
                             stationToCluster[((StationWrapper)sc).Station][2] = newSuperStation;
                         
                         visited[superStationGraph.Indices[superStation]] = true;
-                        superClusters.Add(newSuperStation);
                         foreach (int i in superStationGraph.GetNeighbours(superStation))
                         {
                             terminals.Add(superStationGraph.Vertices[i]);
                         }
                     }
+                    if (newSuperStation.Children.Count > 0)
+                        superClusters.Add(newSuperStation);
                 };
 
             superStationPreprocessor.Invoke(constuctSuperStations);
