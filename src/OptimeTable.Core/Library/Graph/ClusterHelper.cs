@@ -231,6 +231,14 @@ namespace OptimeTable.Core.Library.Graph
 
                     isFirst = false;
                 }
+                else if (previous.GetEdgeFor(station) is VirtualEdge transfer)
+                {
+                    itineraryItems.Add(new ItineraryVirtualItem
+                    {
+                        Station = station,
+                        TransferTime = transfer.Rating
+                    });
+                }
                 else
                 {
                     itineraryItems.Add(new ItineraryItem
