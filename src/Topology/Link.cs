@@ -108,6 +108,7 @@ namespace OptimeTable.Core.Topology
         public void Reset()
         {
             CurrentIndex = -1;
+            engaged = 0;
 
             foreach (var list in passengers)
             {
