@@ -118,7 +118,7 @@ namespace OptimeTable.Core.Topology
 
         public int MoveOn()
         {
-            Station nextStation = CurrentIndex == Line.Route.Sequence.Count - 1 ? null : Line.Route.Sequence[++CurrentIndex];
+            Station nextStation = CurrentIndex == Route.Sequence.Count - 1 ? null : Route.Sequence[++CurrentIndex];
 
             return CurrentIndex;
         }

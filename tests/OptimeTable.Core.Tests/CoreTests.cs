@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -53,12 +54,17 @@ namespace OptimeTable.Core.Tests
             var graph = GraphHelper.Build(Stations(6),
                 BothWays(new[] { 0, 1, 2 }, new[] { 1, 2, 3 }, new[] { 3, 4, 2 }, new[] { 4, 5, 3 }),
                 new[] { "A", "B" }, new[] { new[] { 0, 1, 2 }, new[] { 3, 4, 5 } }, 2, "transfer");
-            foreach (var edge in new[] { new VirtualEdge(graph.Stations[2], graph.Stations[3], 4), new VirtualEdge(graph.Stations[3], graph.Stations[2], 4) })
+            Walk(graph, 2, 3, 4);
+            return graph;
+        }
+
+        private static void Walk(Graph graph, int from, int to, int rating)
+        {
+            foreach (var edge in new[] { new VirtualEdge(graph.Stations[from], graph.Stations[to], rating), new VirtualEdge(graph.Stations[to], graph.Stations[from], rating) })
             {
                 edge.From.AddNeighbour(edge);
                 graph.Edges.Add(edge);
             }
-            return graph;
         }
 
         private static Passenger WaitingPassenger(NetCluster net, Station from, Station to, PassengersHandler handler)
@@ -87,7 +93,16 @@ namespace OptimeTable.Core.Tests
         public void GraphvizExportColoursStationsAndEdgesByLine()
         {
             var stream = new MemoryStream();
-            GraphHelper.PrintToGVFile(Branch(), new StreamWriter(stream), line => line.Name == "A" ? Color.Red : Color.Blue);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                GraphHelper.PrintToGVFile(Branch(), new StreamWriter(stream), line => line.Name == "A" ? Color.Red : Color.Blue);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             var dot = Encoding.UTF8.GetString(stream.ToArray());
 
             Assert.StartsWith("strict digraph branch {", dot);
@@ -123,6 +138,11 @@ namespace OptimeTable.Core.Tests
                     Assert.Equal(to, route.Last());
                 }
             }
+
+            var hub = Transfer();
+            var h = hub.Stations;
+            Walk(hub, 1, 3, 1);
+            Assert.Equal(new[] { h[0], h[1], h[3], h[4], h[5] }, ClusterHelper.Clusterize(hub, group => { }).Search(h[0], h[5]));
         }
 
         [Fact]
@@ -202,6 +222,14 @@ namespace OptimeTable.Core.Tests
             next.Reset();
             Assert.Equal(0, next.PassengerCount());
             Assert.Equal(next.Capacity, next.Free);
+
+            var shortcut = new Line("C", new LineRoute(new List<Station> { s[1], s[2] }), new LineRoute(new List<Station> { s[3], s[2], s[1] }));
+            var back = new Link(shortcut, shortcut.ReverseRoute, 0);
+            back.MoveOn();
+            back.MoveOn();
+            back.MoveOn();
+            Assert.True(back.Finished());
+            Assert.Equal(s[1], back.CurrentStation);
         }
 
         [Fact]

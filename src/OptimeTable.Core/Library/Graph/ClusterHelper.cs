@@ -31,7 +31,7 @@ namespace OptimeTable.Core.Library.Graph
                 if (arc is VirtualEdge)
                 {
                     Cluster sw1 = stationToCluster[arc.From][0], sw2 = stationToCluster[arc.To][0];
-                    if (sw1.Parent == null)
+                    if (sw1.Parent == null && sw2.Parent == null)
                     {
                         SuperStationWrapper ssw = new SuperStationWrapper();
                         superStationsList.Add(ssw);
@@ -39,6 +39,11 @@ namespace OptimeTable.Core.Library.Graph
                         ssw.AddChild(sw2);
                         stationToCluster[arc.From][1] = ssw;
                         stationToCluster[arc.To][1] = ssw;
+                    }
+                    else if (sw1.Parent == null)
+                    {
+                        ((SuperStationWrapper)sw2.Parent).AddChild(sw1);
+                        stationToCluster[arc.From][1] = stationToCluster[arc.To][1];
                     }
                     else if (sw2.Parent == null)
                     {

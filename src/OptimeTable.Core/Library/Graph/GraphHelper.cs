@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -129,7 +130,7 @@ namespace OptimeTable.Core.Library.Graph
                     isFirst = false;
                 }
 
-                sb.Append(string.Format("{0};{1}", ColorToHexString(color), weight));
+                sb.Append(string.Format(CultureInfo.InvariantCulture, "{0};{1}", ColorToHexString(color), weight));
             }
 
             return sb.ToString();
