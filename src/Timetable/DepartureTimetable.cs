@@ -23,16 +23,15 @@ namespace OptimeTable.Core.Timetable
             {
                 var seq = item.Link.Route.Sequence;
                 int time = (int)item.Departure;
-                TimetableItem timetableItem;
                 for (var i = 0; i < seq.Count - 1; i++)
                 {
                     var station = seq[i];
                     var next = seq[i + 1];
 
-                    Items.Add(timetableItem = new TimetableItem(time, time, station, next, item.Link));
-                    time += timetableItem.Station.GetEdgeFor(timetableItem.NextStation).Rating;
+                    Items.Add(new TimetableItem(time, time, station, next, item.Link));
+                    time += station.GetEdgeFor(next).Rating;
                 }
-                Items.Add(new TimetableItem(time, time, seq.Last(), null, item.Link));
+                Items.Add(new TimetableItem(time, time, seq.Last(), TimetableItem.NextStationForLastItem, item.Link));
             }
         }
     }

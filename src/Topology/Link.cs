@@ -118,7 +118,10 @@ namespace OptimeTable.Core.Topology
 
         public int MoveOn()
         {
-            Station nextStation = CurrentIndex == Route.Sequence.Count - 1 ? null : Route.Sequence[++CurrentIndex];
+            if (!Finished())
+            {
+                ++CurrentIndex;
+            }
 
             return CurrentIndex;
         }
@@ -175,7 +178,7 @@ namespace OptimeTable.Core.Topology
                         break;
                     }
 
-                    itinerary = (ItineraryItem)journey.CurrentItem;
+                    itinerary = journey.CurrentItem;
                     journey.MoveOn();
                 }
 
@@ -218,7 +221,7 @@ namespace OptimeTable.Core.Topology
                 Line.ToString(),
                 _Route.Sequence[0],
                 _Route.Sequence.Last(),
-                OptimeTable.Core.Library.Formatters.FromTime(Departure)
+                Formatters.FromTime(Departure)
             );
         }
     }

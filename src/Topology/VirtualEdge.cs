@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using OptimeTable.Core.Interface;
 using OptimeTable.Core.Passengers;
-using Math = System.Math;
 
 namespace OptimeTable.Core.Topology
 {

@@ -109,7 +109,7 @@ namespace OptimeTable.Core.Library.Graph
                         if (p.Previous != null) {
                             cpDist = pp.GetDistanceBetweenEndpoints(pp.GetInputPoint(Graph.Vertices[p.Previous.ClusterIndex]), pp.GetOutputPoint(cc));
                         }
-                        q.Enqueue(new BFSItem(c, p, p.Distance + cpDist + Graph.EdgeRating(pp, cc), Graph.Vertices[c].GetInputPoint(Graph.Vertices[p.ClusterIndex])));
+                        q.Enqueue(new BFSItem(c, p, p.Distance + cpDist + Graph.EdgeRating(pp, cc), cc.GetInputPoint(pp)));
                     }
                 }
             }

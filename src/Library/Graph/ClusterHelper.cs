@@ -157,7 +157,7 @@ namespace OptimeTable.Core.Library.Graph
             {
                 Cluster[] list1 = stationToCluster[arc.From];
                 Cluster[] list2 = stationToCluster[arc.To];
-                for (int i = 1; i < 4; i++)
+                for (int i = 1; i < list1.Length; i++)
                 {
                     if (list1[i] == list2[i])
                     {
@@ -221,11 +221,10 @@ namespace OptimeTable.Core.Library.Graph
             Queue<Station> list = graphCluster.Search(requirement.From, requirement.To);
             List<ItineraryItem> itineraryItems =  new List<ItineraryItem>();
             bool isFirst = true;
-            Station s = null, previous = null;
+            Station previous = null;
 
             foreach (Station station in list)
             {
-                s = station;
                 if (isFirst)
                 {
                     itineraryItems.Add(new ItineraryStartItem
@@ -251,15 +250,13 @@ namespace OptimeTable.Core.Library.Graph
                         Station = station
                     });
                 }
-                previous = s;
+                previous = station;
             }
 
-            Passenger newPassenger = new Passenger
+            return new Passenger
             {
                 Journey = new PassengerJourney(itineraryItems)
             };
-
-            return newPassenger;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace OptimeTable.Core.Library.Graph
         }
 
         public override string ToString() {
-            return (Children[0] as StationWrapper).ToString();
+            return Children[0].ToString();
         }
     }
 }
