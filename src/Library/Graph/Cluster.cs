@@ -98,18 +98,18 @@ namespace OptimeTable.Core.Library.Graph
             q.Enqueue(new BFSItem(start, null, 0, null));
             while (q.Count > 0) {
                 BFSItem p = q.Dequeue();
-                Cluster pp = Graph.Vertices[p.ClusterIndex];
+                Cluster current = Graph.Vertices[p.ClusterIndex];
 
                 if (store[p.ClusterIndex] == null || p.Distance < store[p.ClusterIndex].Distance) {
                     store[p.ClusterIndex] = p;
                     foreach (int c in Graph.GetNeighbours(p.ClusterIndex)) {
-                        Cluster cc = Graph.Vertices[c];
+                        Cluster neighbour = Graph.Vertices[c];
 
                         int cpDist = 0;
                         if (p.Previous != null) {
-                            cpDist = pp.GetDistanceBetweenEndpoints(pp.GetInputPoint(Graph.Vertices[p.Previous.ClusterIndex]), pp.GetOutputPoint(cc));
+                            cpDist = current.GetDistanceBetweenEndpoints(current.GetInputPoint(Graph.Vertices[p.Previous.ClusterIndex]), current.GetOutputPoint(neighbour));
                         }
-                        q.Enqueue(new BFSItem(c, p, p.Distance + cpDist + Graph.EdgeRating(pp, cc), cc.GetInputPoint(pp)));
+                        q.Enqueue(new BFSItem(c, p, p.Distance + cpDist + Graph.EdgeRating(current, neighbour), neighbour.GetInputPoint(current)));
                     }
                 }
             }

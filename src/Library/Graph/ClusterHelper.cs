@@ -95,18 +95,18 @@ namespace OptimeTable.Core.Library.Graph
             List<Cluster> terminals = new List<Cluster>();
             List<Cluster> superClusters = new List<Cluster>();
 
-            Action<IEnumerable<Station>> constuctSuperStations =
+            Action<IEnumerable<Station>> constructSuperStations =
                 (stations) =>
                 {
-                    Cluster newSuperStation = new Cluster();
+                    Cluster newSuperCluster = new Cluster();
                     foreach (Station s in stations)
                     {
                         if (stationToCluster[s][2] != null)
                             continue;
                         Cluster superStation = stationToCluster[s][1];
-                        newSuperStation.AddChild(superStation);
+                        newSuperCluster.AddChild(superStation);
                         foreach (Cluster sc in superStation.Children)
-                            stationToCluster[((StationWrapper)sc).Station][2] = newSuperStation;
+                            stationToCluster[((StationWrapper)sc).Station][2] = newSuperCluster;
                         
                         visited[superStationGraph.Indices[superStation]] = true;
                         foreach (int i in superStationGraph.GetNeighbours(superStation))
@@ -114,11 +114,11 @@ namespace OptimeTable.Core.Library.Graph
                             terminals.Add(superStationGraph.Vertices[i]);
                         }
                     }
-                    if (newSuperStation.Children.Count > 0)
-                        superClusters.Add(newSuperStation);
+                    if (newSuperCluster.Children.Count > 0)
+                        superClusters.Add(newSuperCluster);
                 };
 
-            superStationPreprocessor.Invoke(constuctSuperStations);
+            superStationPreprocessor.Invoke(constructSuperStations);
             
             foreach (Cluster s in superStationsList)
             {
@@ -146,9 +146,9 @@ namespace OptimeTable.Core.Library.Graph
             {
                 foreach (Cluster c in sc.Children)
                 {
-                    foreach (Cluster tram in c.Children)
+                    foreach (Cluster stationWrapper in c.Children)
                     {
-                        stationToCluster[((StationWrapper)tram).Station][2] = sc;
+                        stationToCluster[((StationWrapper)stationWrapper).Station][2] = sc;
                     }
                 }
             }
@@ -208,9 +208,9 @@ namespace OptimeTable.Core.Library.Graph
                 {
                     if (!visited[neighbour])
                     {
-                        Cluster newSuperStation = new Cluster();
-                        superClusters.Add(newSuperStation);
-                        DFS(graph, neighbour, visited, superClusters, newSuperStation);
+                        Cluster newSuperCluster = new Cluster();
+                        superClusters.Add(newSuperCluster);
+                        DFS(graph, neighbour, visited, superClusters, newSuperCluster);
                     }
                 }
             }

@@ -22,8 +22,8 @@ namespace OptimeTable.Core.Library.Graph
 
             Station output = null;
             Station input = null;
-            Cluster c1f = null;
-            Cluster c2t = null;
+            Cluster current = null;
+            Cluster next = null;
 
             for (int i = 0; i < fromCluster.Length; i++) {
                 if (fromCluster[i] != toCluster[i]) {
@@ -34,12 +34,12 @@ namespace OptimeTable.Core.Library.Graph
                     try {
                         Queue<Cluster> way = fromCluster[i].Search(fromCluster[i - 1], toCluster[i - 1]);
 
-                        c1f = way.Dequeue();
+                        current = way.Dequeue();
 
                         var ret = new Queue<Station>();
                         while (way.Count > 0) {
-                            c2t = way.Peek();
-                            output = c1f.GetOutputPoint(c2t);
+                            next = way.Peek();
+                            output = current.GetOutputPoint(next);
 
                             if (input == null) {
                                 MergeQueuesIntoFirst(ret, Search(from, output));
@@ -47,8 +47,8 @@ namespace OptimeTable.Core.Library.Graph
                             else {
                                 MergeQueuesIntoFirst(ret, Search(input, output));
                             }
-                            input = c2t.GetInputPoint(c1f);
-                            c1f = way.Dequeue();
+                            input = next.GetInputPoint(current);
+                            current = way.Dequeue();
                         }
 
                         return MergeQueuesIntoFirst(ret, Search(input, to));
