@@ -22,7 +22,7 @@ namespace OptimeTable.Core.Library.Graph
             return EdgeTypes[EdgeIndex(From, To)];
         }
 
-        public static GraphNeighbourRepresentationTypedEdges<T> TransformGraph<U>(List<T> vertices, List<U> edges) where U : IEdge<T>
+        public static new GraphNeighbourRepresentationTypedEdges<T> TransformGraph<U>(List<T> vertices, List<U> edges) where U : IEdge<T>
         {
             Dictionary<T, int> Indices = new Dictionary<T, int>();
             int count = 0;
